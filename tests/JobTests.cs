@@ -179,5 +179,6 @@ public class JobTests
         Assert.NotSame(old, hud);
         Assert.Equal("+1", Badge(0).text);
         Assert.True(Badge(0).gameObject.activeSelf);
+        Assert.Same(hud.GetComponentInChildren<TMP_Text>(true).font, Badge(0).font);
     }
 }
