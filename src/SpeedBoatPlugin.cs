@@ -220,9 +220,9 @@ namespace SpeedBoat
             }
 
             // Beside the icon, just past its right edge at its vertical centre.
-            RectTransform icon_rect = (RectTransform)icon.transform;
+            RectTransform iconRect = (RectTransform)icon.transform;
             // Max and average make the result independent of corner order and rotation.
-            icon_rect.GetWorldCorners(Corners);
+            iconRect.GetWorldCorners(Corners);
             float right = Mathf.Max(
                 Mathf.Max(Corners[0].x, Corners[1].x),
                 Mathf.Max(Corners[2].x, Corners[3].x));
