@@ -241,15 +241,15 @@ namespace SpeedBoat
             // Built inactive; SetLabel activates it only when there is text.
             obj.SetActive(false);
 
-            RectTransform parent = (RectTransform)obj.transform;
-            parent.SetParent(hud.m_shipHudRoot.transform, false);
+            RectTransform rect = (RectTransform)obj.transform;
+            rect.SetParent(hud.m_shipHudRoot.transform, false);
             Vector2 middle = new Vector2(0.5f, 0.5f);
-            parent.anchorMax = middle;
-            parent.anchorMin = middle;
+            rect.anchorMax = middle;
+            rect.anchorMin = middle;
             // Left-middle pivot so the text grows rightward from the point SetLabel places.
-            parent.pivot = new Vector2(0f, 0.5f);
-            parent.rotation = Quaternion.identity;
-            parent.sizeDelta = new Vector2(60f, 30f);
+            rect.pivot = new Vector2(0f, 0.5f);
+            rect.rotation = Quaternion.identity;
+            rect.sizeDelta = new Vector2(60f, 30f);
 
             TextMeshProUGUI text = obj.AddComponent<TextMeshProUGUI>();
             // Borrows a font from any HUD text, inactive ones included; otherwise the default
